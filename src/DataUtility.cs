@@ -11,7 +11,7 @@ using LitJson;
 public class DataUtility : Singleton<DataUtility>
 {
     [Header("获取传感器数据")]
-    private string realTimeAPI = "http://203.0.113.11:27688/hd/sensor/realtime.json";
+    public string realTimeAPI = "http://203.0.113.11:27688/hd/sensor/realtime.json";
     private string sendKey = "Ids";
     public SensorScriptableObject sensorInfo;
 
