@@ -79,6 +79,7 @@ public class UIMgr : Singleton<UIMgr>
     public Transform meterTipLayoutParent;
     public GameObject layoutPrefab;
     public List<RectTransform> meterTipRects;
+    List<Transform> meterTipTargets = new List<Transform>();
 
     public ForthTip forthTip;
     public TablePanel tablePanel;
@@ -196,9 +197,6 @@ public class UIMgr : Singleton<UIMgr>
         });
 
         // 场景切换的事件
-        dayToggle.isOn = UIMgrKeHuan.IndexScene == 0;
-        nightToggle.isOn = UIMgrKeHuan.IndexScene != 0;
-       
         dayToggle.onValueChanged.AddListener((value) =>
         {
             if (value)
@@ -246,8 +244,10 @@ public class UIMgr : Singleton<UIMgr>
         {
             AudioMgr.Instance.SwitchPlayBGMusic(value);
         });
-        // Set after the listener is added, so the background music is switched on through the same
-        // path as a user click.
+        // Set after the listeners are added, so the lighting chosen in MainScene_KeHuan and the
+        // background music are switched on through the same path as a user click.
+        dayToggle.isOn = UIMgrKeHuan.IndexScene == 0;
+        nightToggle.isOn = UIMgrKeHuan.IndexScene != 0;
         musicToggle.isOn = true;
         //场景按钮
         btnBack.onClick.AddListener(() =>
@@ -391,10 +391,9 @@ public class UIMgr : Singleton<UIMgr>
         {
             for (int i = 0; i < meterTipRects.Count; i++)
             {
-                // Indexes meterItems by position, which lines up only because GenerateMerterTip
-                // adds a rect for the first, second and third tip types alone; a forth or table
-                // item placed before them would shift the match.
-                UpdateBuildingTip(buildings[currentBuildingIndex].meterItems[i].transform, meterTipRects[i]);
+                // GenerateMerterTip adds a rect and its meter for the first, second and third tip
+                // types alone, so each tip follows its own meter.
+                UpdateBuildingTip(meterTipTargets[i], meterTipRects[i]);
             }
         }
     }
@@ -588,6 +587,7 @@ public class UIMgr : Singleton<UIMgr>
     void GenerateMerterTip(List<MeterItem> meterItems)
     {
         meterTipRects.Clear();
+        meterTipTargets.Clear();
         int tipCount = meterItems.Count;
         int currentTipCount = meterTipLayoutParent.childCount;
         // 补生成Layout
@@ -617,6 +617,7 @@ public class UIMgr : Singleton<UIMgr>
                 case TipType.ThirdType:
                     meterTipLayoutParent.GetChild(i).GetComponent<MeterLayout>().RefreshMeterLayout(meterItems[i]);
                     meterTipRects.Add(meterTipLayoutParent.GetChild(i).GetComponent<RectTransform>());
+                    meterTipTargets.Add(meterItems[i].transform);
                     break;
                 case TipType.ForthType:
                     forthTip.RefreshForthTip(buildings[currentBuildingIndex].buildingName, meterItems[i].tipInfos);
