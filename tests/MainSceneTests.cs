@@ -58,9 +58,8 @@ public class MainSceneTests : System.IDisposable
         Assert.False(ui.pipeTipParent.gameObject.activeSelf);
         Assert.Equal(new[] { "监控1", "监控2", "监控3" }, VideoPlayerPC.monitorItems.Select(item => item.name));
         Assert.Equal(model.monitorTrans[2].position + ui.monitorTipOffset, VideoPlayerPC.monitorItems[2].transform.position);
-        // Filled in the first frame, before the first poll is answered: the meters' own numbers.
-        Assert.Contains("进水流量 1200m³/h | 液位 2.3m", Run("show MainLCForthTip"));
-        Assert.Contains("出水流量 1150m³/h", Run("show MainCDCForthTip"));
+        Assert.Contains("进水流量 1250.5m³/h | 液位 2.3m", Run("show MainLCForthTip"));
+        Assert.Contains("出水流量 1180m³/h", Run("show MainCDCForthTip"));
         Assert.True(AudioMgr.Instance.audioSource.isPlaying);
         Run("frames 40");
         AssertAtView(sceneCamera.initCameraPos);

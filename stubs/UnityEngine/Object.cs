@@ -129,7 +129,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs the routine to its first yield, then resumes it each frame once what it waits for
-        /// is over: null, WaitForSeconds in game time, or an AsyncOperation.
+        /// is over: null, or WaitForSeconds in game time; an AsyncOperation that is done, as every
+        /// web request here is, lets it go on at once.
         /// </summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -139,7 +140,11 @@ namespace UnityEngine
 
         internal void Resume(IEnumerator routine)
         {
-            if (!routine.MoveNext())
+            bool running;
+            while ((running = routine.MoveNext()) && routine.Current is AsyncOperation operation && operation.isDone)
+            {
+            }
+            if (!running)
             {
                 return;
             }
@@ -148,10 +153,6 @@ namespace UnityEngine
             {
                 double until = Time.now + wait.seconds - 1e-6;
                 ready = () => Time.now >= until;
-            }
-            else if (routine.Current is AsyncOperation operation)
-            {
-                ready = () => operation.isDone;
             }
             coroutines.Add(new KeyValuePair<IEnumerator, Func<bool>>(routine, ready));
         }
