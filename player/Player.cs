@@ -199,6 +199,10 @@ public static class Player
                     break;
             }
         }
+        if (go.transform.localRotation.w < 0.9999f && go.GetComponent<Camera>() == null)
+        {
+            text.Append(" turned " + go.transform.eulerAngles);
+        }
         if (go.transform.localScale.y != 1)
         {
             text.Append(" scale " + go.transform.localScale);

@@ -100,10 +100,10 @@ public static class Scenes
         sceneCamera.targetPoint = Go("CameraTarget", null).transform;
         sceneCamera.minDistance = 15;
         sceneCamera.maxDistance = 600;
-        sceneCamera.initCameraPos = View(Vector3.zero, 35, 0, 300);
-        sceneCamera.gongyiCameraPos = View(Vector3.zero, 60, 30, 250);
-        sceneCamera.meterCameraPosArr = new[] { View(new Vector3(-180, 0, -120), 30, 45, 40), View(new Vector3(60, 0, 0), 30, -45, 40) };
-        cameraObj.transform.position = new Vector3(0, 200, -400);
+        sceneCamera.initCameraPos = View(Vector3.zero, 35, 0, 90);
+        sceneCamera.gongyiCameraPos = View(Vector3.zero, 60, 30, 80);
+        sceneCamera.meterCameraPosArr = new[] { View(new Vector3(-60, 0, -40), 30, 45, 20), View(new Vector3(20, 0, 0), 30, -45, 20) };
+        cameraObj.transform.position = new Vector3(0, 60, -80);
 
         // 模型
         var modelMgr = Go("Model", null, typeof(ModelMgr)).GetComponent<ModelMgr>();
@@ -115,11 +115,11 @@ public static class Scenes
         for (int i = 0; i < buildingNames.Length; i++)
         {
             Transform building = Go("Building" + i, model).transform;
-            building.position = new Vector3(i % 4 * 120 - 180, 0, i / 4 * 120 - 120);
+            building.position = new Vector3(i % 4 * 40 - 60, 0, i / 4 * 40 - 40);
             modelMgr.buildings.Add(new BuildingInfo
             {
                 buildingName = buildingNames[i],
-                cameraData = i == 10 ? "" : View(building.position, 40, 30, 80),
+                cameraData = i == 10 ? "" : View(building.position, 40, 30, 30),
                 buildingPos = building,
                 roof = new List<GameObject> { Go("Roof", building) },
                 ground = Go("Ground", building),
@@ -146,7 +146,7 @@ public static class Scenes
         Transform monitors = Go("tlsc_shebei_jiankong", model).transform;
         for (int i = 1; i <= 3; i++)
         {
-            Go("监控" + i, monitors).transform.position = new Vector3(i * 60 - 120, 8, -200);
+            Go("监控" + i, monitors).transform.position = new Vector3(i * 20 - 40, 8, -60);
         }
         var pipeGroups = new List<GameObject>();
         var tipTrans = new List<PipeTipTrans>();
@@ -155,7 +155,7 @@ public static class Scenes
         {
             pipeGroups.Add(Go("PipeGroup" + i, modelMgr.pipeObj.transform));
             var tip = Go("PipeTip" + i, pipeGroups[i].transform, typeof(PipeTipTrans)).GetComponent<PipeTipTrans>();
-            tip.transform.position = new Vector3(i * 50 - 75, 2, 0);
+            tip.transform.position = new Vector3(i * 20 - 30, 2, 0);
             tip.tipContent = pipeTips[i];
             tipTrans.Add(tip);
         }
