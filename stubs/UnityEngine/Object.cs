@@ -81,9 +81,9 @@ namespace UnityEngine
             {
                 return Activator.CreateInstance(value.GetType());
             }
-            if (value is IList list && value.GetType().IsGenericType | value is Array)
+            if (value is Array || value is IList && value.GetType().IsGenericType)
             {
-                var copy = value is Array array ? (IList)array.Clone() : (IList)Activator.CreateInstance(value.GetType(), list);
+                var copy = value is Array array ? (IList)array.Clone() : (IList)Activator.CreateInstance(value.GetType(), value);
                 for (int i = 0; i < copy.Count; i++)
                 {
                     copy[i] = Remap(copy[i], map);
