@@ -147,6 +147,7 @@ public class CameraBase : MonoBehaviour
         }
         // targetPoint is moved by the same delta, so the orbit centre follows the pan.
         targetPoint.transform.position += transform.position - orgPos;
+        mPosition = transform.position;
     }
 
     public void MouseZoom()

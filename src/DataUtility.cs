@@ -90,6 +90,7 @@ public class DataUtility : Singleton<DataUtility>
                     print(LogHelper.Red(msgData.Message));
                 }
             }
+            request.Dispose();
             // Polls every 300 s, that is five minutes, after each request finishes.
             yield return new WaitForSeconds(300);
         }

@@ -100,7 +100,7 @@ public class ModelMgr : Singleton<ModelMgr>
         {
             for (int j = 0; j < buildings[i].roof.Count; j++)
             {
-                buildings[i].roof[j].SetActive(!show);
+                buildings[i].roof[j].SetActive(show);
             }
         }
     }

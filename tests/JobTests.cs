@@ -42,6 +42,13 @@ public class JobTests : System.IDisposable
         CameraData back = Record();
         Assert.Equal(("90", "0", "0", "0"), (back.distance, back.mPositionX, back.TPositionZ, back.mX));
         Assert.True(Vector3.Distance(new Vector3(0, 51.62f, -73.72f), camera.transform.position) < 0.01f);
+        // A pan, recorded and then restored, comes back to the panned spot.
+        EngineHost.Mouse(3, 0, 0);
+        typeof(CameraBase).GetMethod("MouseDragMove", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(camera, null);
+        Vector3 panned = camera.transform.position;
+        Run("call MainCamera MoveByData " + Run("call MainCamera RecordData").Substring("RecordData = ".Length));
+        Run("frames 40");
+        Assert.True(Vector3.Distance(panned, camera.transform.position) < 0.01f, camera.transform.position.ToString());
 
         Run("call MainCamera FoucsMeter 1");
         Run("frames 40");
@@ -99,9 +106,9 @@ public class JobTests : System.IDisposable
         float number = float.Parse(Obj("Counter").GetComponent<TextMesh>().text);
         Assert.InRange(number, 12581.5f, 12585.5f);
 
-        Run("call Model SwichBuildingsRoof true");
-        Assert.DoesNotContain(EngineHost.All(), go => go.name == "Roof" && go.activeSelf);
         Run("call Model SwichBuildingsRoof false");
+        Assert.DoesNotContain(EngineHost.All(), go => go.name == "Roof" && go.activeSelf);
+        Run("call Model SwichBuildingsRoof true");
         Assert.All(EngineHost.All().Where(go => go.name == "Roof"), roof => Assert.True(roof.activeSelf));
     }
 

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly string url, method;
@@ -52,6 +52,15 @@ namespace UnityEngine.Networking
                 error = e.Message;
             }
             return new UnityWebRequestAsyncOperation { isDone = true };
+        }
+
+        /// <summary>
+        /// Lets go of the handlers and their data, as Unity does; nothing native is held here.
+        /// </summary>
+        public void Dispose()
+        {
+            uploadHandler = null;
+            downloadHandler = null;
         }
     }
 
