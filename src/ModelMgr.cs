@@ -20,7 +20,7 @@ public class ModelMgr : Singleton<ModelMgr>
     {
         // Traffic and surrounding scenery are hidden while a single building is shown with its
         // roof removed.
-        Singleton<LightingScenarioSwitcher>.Instance.SwitchCarAni(false);
+        LightingScenarioSwitcher.Instance.SwitchCarAni(false);
         otherSceneObj.SetActive(false);
 
         for (int i = 0; i < buildings.Count; i++)
@@ -38,7 +38,7 @@ public class ModelMgr : Singleton<ModelMgr>
     public void UnchoosedBuilding()
     {
         otherSceneObj.SetActive(true);
-        Singleton<LightingScenarioSwitcher>.Instance.SwitchCarAni(true);
+        LightingScenarioSwitcher.Instance.SwitchCarAni(true);
         for (int i = 0; i < buildings.Count; i++)
         {
             // Roofs are restored on every building, since the chosen index is not stored.
@@ -76,7 +76,7 @@ public class ModelMgr : Singleton<ModelMgr>
         // In pipe mode, buildingPos objects stay as they were, except the two forced active above.
         pipeObj.SetActive(show);
         otherSceneObj.SetActive(!show);
-        Singleton<LightingScenarioSwitcher>.Instance.SwitchCarAni(!show);
+        LightingScenarioSwitcher.Instance.SwitchCarAni(!show);
 
     }
     /// <summary>
