@@ -27,9 +27,8 @@ public class CarAniMgr : MonoBehaviour
         }
         for (int i = 0; i < paths.Count; i++)
         {
-            // perCount[n] cars are spawned on path n, each with that path's direction and speed.
-            int n = i;
-            int perCount = this.perCount[n];
+            // perCount[i] cars are spawned on path i, each with that path's direction and speed.
+            int perCount = this.perCount[i];
             for (int j = 0; j < perCount; j++)
             {
                 GameObject carItem = Instantiate(carPrefab,Vector3.zero,Quaternion.identity, carParent);
