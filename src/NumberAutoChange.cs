@@ -11,7 +11,7 @@ public class NumberAutoChange : MonoBehaviour
     public float changeMinValue = 1.5f;
     public float changeMaxValue = 5.5f;
 
-    private float startValue;
+    private float elapsedTime;
 
     // Start is called before the first frame update
     void Start()
@@ -25,10 +25,10 @@ public class NumberAutoChange : MonoBehaviour
     {
         // Elapsed time since the last step is accumulated. Resetting it to 0 drops the overshoot,
         // so steps drift slightly later.
-        startValue += Time.deltaTime;
-        if (startValue >= changePerSecond)
+        elapsedTime += Time.deltaTime;
+        if (elapsedTime >= changePerSecond)
         {
-            startValue = 0;
+            elapsedTime = 0;
             defaultNumber += Random.Range(changeMinValue, changeMaxValue);
             RefreshText();
         }
