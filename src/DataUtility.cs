@@ -99,7 +99,7 @@ public class DataUtility : Singleton<DataUtility>
     public double? GetSensorValueByName(string sensorName)
     {
         if (!_sensorDic.ContainsKey(sensorName))
-            return default(double?);
+            return null;
         return _sensorDic[sensorName];
     }
 
