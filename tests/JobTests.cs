@@ -22,9 +22,14 @@ public class JobTests : System.IDisposable
         sensors.Dispose();
     }
 
+    static string RecordView()
+    {
+        return Run("call MainCamera RecordData").Substring("RecordData = ".Length);
+    }
+
     static CameraData Record()
     {
-        return LitJson.JsonMapper.ToObject<CameraData>(Run("call MainCamera RecordData").Substring("RecordData = ".Length));
+        return LitJson.JsonMapper.ToObject<CameraData>(RecordView());
     }
 
     [Fact]
@@ -32,7 +37,7 @@ public class JobTests : System.IDisposable
     {
         var camera = Obj("MainCamera").GetComponent<SceneCamera>();
         Run("frames 40");
-        string view = Run("call MainCamera RecordData").Substring("RecordData = ".Length);
+        string view = RecordView();
         Run("call MainCamera FoucsMeter 0");
         Run("frames 2");
         Run("call MainCamera MoveByData " + view);
@@ -46,7 +51,7 @@ public class JobTests : System.IDisposable
         EngineHost.Mouse(3, 0, 0);
         typeof(CameraBase).GetMethod("MouseDragMove", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(camera, null);
         Vector3 panned = camera.transform.position;
-        Run("call MainCamera MoveByData " + Run("call MainCamera RecordData").Substring("RecordData = ".Length));
+        Run("call MainCamera MoveByData " + RecordView());
         Run("frames 40");
         Assert.True(Vector3.Distance(panned, camera.transform.position) < 0.01f, camera.transform.position.ToString());
 
